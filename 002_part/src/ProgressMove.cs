@@ -1,0 +1,42 @@
+using UnityEngine;
+using System.Collections;
+
+public class ProgressMove : MonoBehaviour {
+	public tk2dUIProgressBar progressBar;
+	
+	private bool progressEnabled;
+	public float progressStart=1.0f;
+	
+	// Use this for initialization
+	void Start () {
+	
+	}
+	
+	public	void StartProgressOnPowerUp(){
+	
+		// Each power-up refills the bar to full.
+		progressStart=1.0f;
+		UpdateValue();
+		
+	}
+	
+	// Update is called once per frame
+	void Update () {
+	
+	}
+	
+	void UpdateValue(){
+		StartCoroutine(ChangeProgress());
+		
+	}
+	
+	IEnumerator ChangeProgress(){
+		yield return new WaitForSeconds(1.0f);
+		// The bar drops 0.1 every second, so it goes from 1.0 to 0 in about ten seconds.
+		progressStart-=0.1f;
+		progressBar.Value=progressStart;
+		// Starting the coroutine again repeats the tick.
+		UpdateValue();
+	}
+		
+}
