@@ -20,6 +20,11 @@ public class ProgressMove : MonoBehaviour {
 		
 	}
 	
+	// Sets the bar to the value sent, as the health bar does on each hit.
+	public void ChangeProgressValue(float value){
+		progressBar.Value=value;
+	}
+	
 	// Update is called once per frame
 	void Update () {
 	

@@ -225,6 +225,7 @@ public class ShowMessage : MonoBehaviour
         int generation = PlayerPrefs.GetInt(animal+"Generation");
         generation++;
         PlayerPrefs.SetInt(animal+"Generation", generation);
+        PlayerPrefs.SetFloat("adDisplay", PlayerPrefs.GetFloat("adDisplay") + 1f);
 
         int highscoreValue = PlayerPrefs.GetInt(animal + "highscore");
         StartCoroutine(GetConnectionFromWeb());
@@ -255,7 +256,6 @@ public class ShowMessage : MonoBehaviour
         bool onlineScoreIsValue = float.TryParse(highScore, out onlineScore);
 
         int extrabonus = PlayerPrefs.GetInt("extrabonus");
-        int finalScore = score * bonus * extrabonus;
 
         if (onlineScoreIsValue == true && score > onlineScore)
         {
@@ -284,6 +284,8 @@ public class ShowMessage : MonoBehaviour
             bonus = 2;
             highscoreObject.SetActive(true);
         }
+
+        int finalScore = score * bonus * extrabonus;
 
         if (score >= 20)
         {
