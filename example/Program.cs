@@ -30,12 +30,11 @@ static class Program
 			Console.WriteLine($"  [{m.gameObject.name}] {m.text}");
 	}
 
-	static string LoadScene()
+	static void LoadScene()
 	{
 		string level = Application.requestedLevel;
 		Engine.Reset();
 		Console.WriteLine($"--- scene: {level}");
-		return level;
 	}
 
 	static tk2dTextMesh OnlineScoreText(string url)

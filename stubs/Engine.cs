@@ -173,8 +173,7 @@ namespace UnityEngine
 			if (!source.activeSelf) copy.SetActive(false);
 			map[source] = copy;
 			map[source.transform] = copy.transform;
-			copy.transform.parentTransform = parent;
-			parent?.children.Add(copy.transform);
+			copy.transform.parent = parent;
 			copy.transform.localPosition = source.transform.localPosition;
 			copy.transform.localScale = source.transform.localScale;
 			copy.transform.rotation = source.transform.rotation;
