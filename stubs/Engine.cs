@@ -145,6 +145,12 @@ namespace UnityEngine
 			r.wakeAt = r.body.Current is WaitForSeconds w ? Time.time + w.seconds : 0;
 		}
 
+		internal static void StopCoroutines(MonoBehaviour owner)
+		{
+			foreach (Routine r in routines)
+				if (r.owner == owner) r.done = true;
+		}
+
 		internal static void StopInactive()
 		{
 			foreach (Routine r in routines)

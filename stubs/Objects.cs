@@ -124,6 +124,7 @@ namespace UnityEngine
 	{
 		public void StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine);
 		public void StartCoroutine_Auto(IEnumerator routine) => Engine.StartCoroutine(this, routine);
+		public void StopAllCoroutines() => Engine.StopCoroutines(this);
 		public static void print(object message) => Debug.Log(message);
 	}
 

@@ -15,6 +15,11 @@ public class EffectTests : Scene
 		bar.gameObject.SendMessage("StartProgressOnPowerUp");
 		Engine.Run(2.05f);
 		Assert.Equal(0.8f, bar.Value, 3);
+		bar.gameObject.SendMessage("StartProgressOnPowerUp");
+		Engine.Run(2);
+		Assert.Equal(0.8f, bar.Value, 3);
+		Engine.Run(10);
+		Assert.Equal(0f, bar.Value, 3);
 	}
 
 	[Fact]
@@ -35,8 +40,9 @@ public class EffectTests : Scene
 		spin.sprite.color = new Color(0, 0, 0);
 		var limited = Make<StartRotation>("limited");
 		limited.stopRotation = true;
+		limited.rotations = 0.01f;
 		Engine.Run(1);
-		Assert.Contains(spin.sprite.color, new[] { Color.magenta, Color.green, Color.red, Color.white });
+		Assert.Contains(spin.sprite.color, new[] { Color.magenta, Color.green, Color.red, Color.white, Color.yellow });
 		spin.gameObject.SendMessage("StopRotation");
 		float spun = spin.transform.rotation.eulerAngles.z, turned = limited.transform.rotation.eulerAngles.z;
 		Engine.Run(1);
@@ -84,14 +90,17 @@ public class EffectTests : Scene
 	}
 
 	[Fact]
-	public void Grow_raises_only_the_height_after_its_wait()
+	public void Grow_raises_only_the_height_a_hundredth_a_tenth_of_a_second_after_its_wait_up_to_its_maximum()
 	{
 		var grow = Make<GrowJS>("grow");
-		grow.waitTime = 20;
-		Engine.Run(0.3f);
+		grow.waitTime = 10;
+		grow.zoomMax = 1;
+		Engine.Run(0.9f);
 		Assert.Equal(0f, grow.transform.localScale.y);
-		Engine.Run(2);
-		Assert.True(grow.transform.localScale.y > 0);
+		Engine.Run(3);
+		Assert.InRange(grow.transform.localScale.y, 0.15f, 0.35f);
+		Engine.Run(15);
+		Assert.InRange(grow.transform.localScale.y, 0.99f, 1.02f);
 		Assert.Equal(1f, grow.transform.localScale.x);
 	}
 

@@ -177,6 +177,24 @@ public class PlayTests : Scene
 		Engine.Step();
 		Assert.Equal(0f, body.velocity.x);
 		Assert.Equal(new Vector3(-3, 0, 0), dog.transform.position);
+
+		Engine.Reset();
+		Play();
+		dog = Dog().dog.GetComponent<SimpleControllerCS>();
+		body = dog.GetComponent<Rigidbody>();
+		SystemInfo.deviceType = DeviceType.Handheld;
+		Input.acceleration = new Vector3(0.05f, 0, 0);
+		Engine.Step();
+		body.velocity = new Vector3(0, -5, 0);
+		Engine.Step();
+		Assert.Equal(new Vector3(0, -5, 0), body.velocity);
+		Input.acceleration = new Vector3(0.5f, 0, 0);
+		dog.canJump = true;
+		Input.mouseButtonDown = true;
+		Engine.Step();
+		Input.mouseButtonDown = false;
+		Engine.Step();
+		Assert.Equal(dog.jumpforce, body.velocity.y);
 	}
 
 	[Fact]

@@ -9,6 +9,8 @@ public class GrowJS : MonoBehaviour
 	
 	public int waitTime;
 	
+	private float nextZoom;
+	
 	public void Start()
 	{
 		int num = 0;
@@ -27,6 +29,12 @@ public class GrowJS : MonoBehaviour
 	
 	public void PerformZoom()
 	{
+		// Update and each step both ask for the next step: one starts per 0.1 seconds.
+		if (Time.time < nextZoom)
+		{
+			return;
+		}
+		nextZoom = Time.time + 0.1f;
 		StartCoroutine_Auto(this.ZoomIn());
 	}
 	
@@ -39,8 +47,8 @@ public class GrowJS : MonoBehaviour
 			waitTime--;
 			yield break;
 		}
-		// Only the x scale is compared with zoomMax, while only y grows, by 0.01 per step.
-		if (!(gameObject.transform.localScale.x >= zoomMax))
+		// Only y grows, by 0.01 per step, until it reaches zoomMax.
+		if (!(gameObject.transform.localScale.y >= zoomMax))
 		{
 			float num = gameObject.transform.localScale.y + 0.01f;
 			Vector3 localScale2;

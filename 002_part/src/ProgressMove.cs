@@ -16,6 +16,8 @@ public class ProgressMove : MonoBehaviour {
 	
 		// Each power-up refills the bar to full.
 		progressStart=1.0f;
+		// One tick at a time: a new power-up starts the ticks anew.
+		StopAllCoroutines();
 		UpdateValue();
 		
 	}
@@ -40,8 +42,9 @@ public class ProgressMove : MonoBehaviour {
 		// The bar drops 0.1 every second, so it goes from 1.0 to 0 in about ten seconds.
 		progressStart-=0.1f;
 		progressBar.Value=progressStart;
-		// Starting the coroutine again repeats the tick.
-		UpdateValue();
+		// Starting the coroutine again repeats the tick until the bar is empty.
+		if(progressStart>0)
+			UpdateValue();
 	}
 		
 }

@@ -94,9 +94,9 @@ public class ShowMessage : MonoBehaviour
 
     private void ReportScore(long score, string leaderboardID)
 	{	
-		Debug.Log ("Reporting score " + score + " on leaderboard " + leaderboardId);
+		Debug.Log ("Reporting score " + score + " on leaderboard " + leaderboardID);
 		
-		Social.ReportScore (score, leaderboardId, (bool success) => {
+		Social.ReportScore (score, leaderboardID, (bool success) => {
 			Debug.Log(success ? "Reported score to leaderboard successfully" : "Failed to report score");
 		});
 	}

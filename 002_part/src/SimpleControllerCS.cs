@@ -43,10 +43,14 @@ public class SimpleControllerCS : MonoBehaviour
 
     void Update()
     {
-
+        // A click is kept until the next physics step, which may not run on the click's frame.
+        if (Input.GetMouseButtonDown(0))
+            clicked = true;
     }
 
     public bool canJump;
+
+    private bool clicked;
 
     public float groundValue;
 
@@ -56,7 +60,7 @@ public class SimpleControllerCS : MonoBehaviour
         {
             if (Input.acceleration.x > -0.1f && Input.acceleration.x < 0.1f)
             {
-                return new Vector2(0, 0);
+                return new Vector2(0, rb2d.velocity.y);
             }
             else if (Input.acceleration.x < -0.1f || Input.acceleration.x > 0.1f)
             {
@@ -118,7 +122,7 @@ public class SimpleControllerCS : MonoBehaviour
             {
 
 
-                if (Input.GetMouseButtonDown(0) || Input.touchCount > 0)
+                if (clicked || Input.touchCount > 0)
                 {
                     canJump = false;
                     isJumping = true;
@@ -131,6 +135,8 @@ public class SimpleControllerCS : MonoBehaviour
         {
             animator.Play(stopAnimation);
         }
+
+        clicked = false;
     }
 
 

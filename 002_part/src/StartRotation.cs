@@ -22,7 +22,7 @@ public class StartRotation : MonoBehaviour
 
         if (randomizeColours == true)
         {
-            int colour = Random.Range(1, 5);
+            int colour = Random.Range(1, 6);
 
             switch (colour)
             {
@@ -72,7 +72,7 @@ public class StartRotation : MonoBehaviour
             {
                 transform.Rotate(-Vector3.forward, 10 * Time.deltaTime * randomSpeed);
             }
-            currentRotations += 0.1f;
+            currentRotations += 10 * Time.deltaTime * randomSpeed / 360f;
 		}
 	}
 }
