@@ -62,6 +62,7 @@ namespace UnityEngine
 			pendingDestroy.Clear();
 			Resources.prefabs.Clear();
 			Input.axes.Clear();
+			Input.acceleration = default;
 			frame = 0;
 			Time.time = 0;
 			Random.state = new System.Random(1);

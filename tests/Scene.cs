@@ -13,7 +13,6 @@ public abstract class Scene
 		Engine.Reset();
 		PlayerPrefs.DeleteAll();
 		SystemInfo.deviceType = DeviceType.Desktop;
-		Input.acceleration = default;
 	}
 
 	protected static T Make<T>(string name, float x = 0, float y = 0, Transform parent = null) where T : Component
