@@ -47,7 +47,6 @@ public class GenerateFallingObjects : MonoBehaviour
 	
 	public void Start()
 	{
-		float num4 = transform.position.x;
 		orgGenTimer = genTimer;
 		// The first spawn waits delayTimer seconds, then genTimer frames, because the countdown
 		// drops by one per LateUpdate.
@@ -86,13 +85,13 @@ public class GenerateFallingObjects : MonoBehaviour
 			{
 				if (!ignoreMaxCount)
 				{
-					int num = GameObject.FindGameObjectsWithTag("bad").Length;
-					int num2 = GameObject.FindGameObjectsWithTag("tire").Length;
-					int num3 = num + num2;
+					int badCount = GameObject.FindGameObjectsWithTag("bad").Length;
+					int tireCount = GameObject.FindGameObjectsWithTag("tire").Length;
+					int hazardCount = badCount + tireCount;
 					// While more "bad" and "tire" objects exist than increaseDifficulty allows,
 					// the method returns before the countdown, so the spawn is retried every
 					// frame.
-					if (num3 > increaseDifficulty) return;
+					if (hazardCount > increaseDifficulty) return;
 					timeToIncrease++;
 					// Every fifth allowed spawn raises the allowed object count and the speed
 					// ceiling; increaseDifficulty stops rising at 6.
@@ -107,38 +106,32 @@ public class GenerateFallingObjects : MonoBehaviour
 				count++;
 				// The integer Random.Range excludes its maximum, so the defaults give offsets from
 				// -10 to 9.
-				int num6 = !randomPosition ? 0 : UnityEngine.Random.Range(left, right);
-				float num7 = positions.transform.position.x + num6;
+				int offset = !randomPosition ? 0 : UnityEngine.Random.Range(left, right);
+				float x = positions.transform.position.x + offset;
 				float y = positions.transform.position.y;
-				Vector3 position;
-				int num8;
-				Transform transform;
-				Collider componentInstance;
-				int num9;
-				Vector3 vector = positions.transform.position;
-				position = new Vector3(num7, y, vector.z);
+				Vector3 position = new Vector3(x, y, positions.transform.position.z);
 				// Fall speed is an integer from increaseDifficulty up to increaseSpeed minus one.
 				// It starts at 2 to 4 and becomes 3 to 9 after the first step.
-				num8 = UnityEngine.Random.Range(increaseDifficulty, increaseSpeed);
+				int fallSpeed = UnityEngine.Random.Range(increaseDifficulty, increaseSpeed);
 				if (objects.Length > 0 && positions)
 				{
-					transform = null;
-					componentInstance = null;
+					Transform spawned;
+					Collider spawnedCollider;
 					if (randomObject)
 					{
-						num9 = UnityEngine.Random.Range(0, objects.Length);
-						transform = (Transform)UnityEngine.Object.Instantiate(objects[num9], position, positions.transform.rotation);
-						transform.GetComponent<Rigidbody>().velocity = new Vector3(0, (-num8), 0);
-						componentInstance = transform.GetComponent<Collider>();
+						int index = UnityEngine.Random.Range(0, objects.Length);
+						spawned = (Transform)UnityEngine.Object.Instantiate(objects[index], position, positions.transform.rotation);
+						spawned.GetComponent<Rigidbody>().velocity = new Vector3(0, -fallSpeed, 0);
+						spawnedCollider = spawned.GetComponent<Collider>();
 					}
 					else
 					{
-						transform = (Transform)UnityEngine.Object.Instantiate(objects[0], position, positions.transform.rotation);
-						transform.GetComponent<Rigidbody>().velocity = new Vector3(0, (-num8), 0);
-						componentInstance = transform.GetComponent<Collider>();
+						spawned = (Transform)UnityEngine.Object.Instantiate(objects[0], position, positions.transform.rotation);
+						spawned.GetComponent<Rigidbody>().velocity = new Vector3(0, -fallSpeed, 0);
+						spawnedCollider = spawned.GetComponent<Collider>();
 					}
 					// The new object's collider stays disabled for half a second after it spawns.
-					StartCoroutine_Auto(changeCollider(componentInstance));
+					StartCoroutine_Auto(changeCollider(spawnedCollider));
 				}
 				// The upper bound is exclusive, so the default of 500 gives a delay of 500 to 999
 				// frames.

@@ -13,13 +13,10 @@ public class GrowJS : MonoBehaviour
 	
 	public void Start()
 	{
-		int num = 0;
-		Vector3 localScale2 = gameObject.transform.localScale;
-		float num2;
+		Vector3 localScale = gameObject.transform.localScale;
 		// The object starts flat and gains height only through ZoomIn.
-		localScale2.y = num2 = num;
-		Vector3 vector;
-		gameObject.transform.localScale = vector = localScale2;
+		localScale.y = 0;
+		gameObject.transform.localScale = localScale;
 	}
 	
 	public void Update()
@@ -50,13 +47,9 @@ public class GrowJS : MonoBehaviour
 		// Only y grows, by 0.01 per step, until it reaches zoomMax.
 		if (!(gameObject.transform.localScale.y >= zoomMax))
 		{
-			float num = gameObject.transform.localScale.y + 0.01f;
-			Vector3 localScale2;
-			Vector3 localScale = localScale2 = gameObject.transform.localScale;
-			float num3;
-			localScale.y = num3 = num;
-			Vector3 vector;
-			gameObject.transform.localScale = vector = localScale;
+			Vector3 localScale = gameObject.transform.localScale;
+			localScale.y += 0.01f;
+			gameObject.transform.localScale = localScale;
 			PerformZoom();
 		}
 	}

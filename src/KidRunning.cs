@@ -37,11 +37,10 @@ public class KidRunning : MonoBehaviour
 				// height 1 and is launched upward at 8.
 				for (int i = 0; i < passes; i++)
 				{
-					int num = UnityEngine.Random.Range(-10, 10);
-					Vector3 position = transform.position;
-					Vector3 vector = new Vector3(position.x + num, 1, 0);
-					GameObject gameObject = UnityEngine.Object.Instantiate(powerEffect, vector, transform.rotation) as GameObject;
-					gameObject.GetComponent<Rigidbody>().velocity = new Vector3(0, 8, 0);
+					int offset = UnityEngine.Random.Range(-10, 10);
+					Vector3 position = new Vector3(transform.position.x + offset, 1, 0);
+					GameObject powerUp = UnityEngine.Object.Instantiate(powerEffect, position, transform.rotation) as GameObject;
+					powerUp.GetComponent<Rigidbody>().velocity = new Vector3(0, 8, 0);
 				}
 			}
 	}
@@ -64,15 +63,15 @@ public class KidRunning : MonoBehaviour
 		// randomRunningRange needs at least two elements. The wait is a whole number of seconds,
 		// with the upper value excluded.
 		yield return new WaitForSeconds(UnityEngine.Random.Range(randomRunningRange[0], randomRunningRange[1]));
-		GetComponent<Rigidbody>().velocity = new Vector3((runningSpeed * direction), 0, 0);
+		GetComponent<Rigidbody>().velocity = new Vector3(runningSpeed * direction, 0, 0);
 		// The velocity has already been applied, so the flip only affects the next run. The
 		// defaults cover 20 × 5 = 100 units per run.
 		direction *= -1;
 		yield return new WaitForSeconds(5);
 		GetComponent<Rigidbody>().velocity = new Vector3(0, 0, 0);
 		// The result runs from 1 to 9, so values 6 to 9 give a 4 in 9 chance of throwing.
-		int num = UnityEngine.Random.Range(1, 10);
-		thrown = (num <= 5 ? 0 : 1) != 0;
+		int roll = UnityEngine.Random.Range(1, 10);
+		thrown = roll > 5;
 		if (thrown) passes++;
 		RunAgain();
 	}

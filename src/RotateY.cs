@@ -13,17 +13,13 @@ public class RotateY : MonoBehaviour
 	{
 		// Adds one degree of yaw per second regardless of frame rate, so a full turn takes 360
 		// seconds.
-		float num = transform.rotation.eulerAngles.y + 1 * Time.deltaTime;
-		Quaternion quaternion2 = transform.rotation;
-		Vector3 vector = quaternion2.eulerAngles;
-		float num3;
-		vector.y = num3 = num;
-		Vector3 vector2;
-		quaternion2.eulerAngles = vector2 = vector;
-		Quaternion quaternion3;
+		Quaternion rotation = transform.rotation;
+		Vector3 angles = rotation.eulerAngles;
+		angles.y += 1 * Time.deltaTime;
+		rotation.eulerAngles = angles;
 		// Quaternion is a struct, so the angle is changed on a local copy and then assigned back
 		// as a whole.
-		transform.rotation = quaternion3 = quaternion2;
+		transform.rotation = rotation;
 	}
 	
 	public void Main()
