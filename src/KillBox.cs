@@ -25,7 +25,7 @@ public class KillBox : UnityEngine.MonoBehaviour
         progress = UnityEngine.GameObject.FindWithTag("progress");
         // The camera's AudioSource components are read by index, so the order they sit on the
         // camera decides which clip is the bark and which the bang.
-        factory = (UnityScript.Lang.Array)(System.Array)UnityEngine.GameObject.FindWithTag("MainCamera").GetComponents(typeof(UnityEngine.AudioSource));
+        factory = (UnityScript.Lang.Array)UnityEngine.GameObject.FindWithTag("MainCamera").GetComponents(typeof(UnityEngine.AudioSource));
         // The guard only covers an empty array; with fewer than five sources the index on the next
         // line still fails, so at least five must be present.
         bark = factory.length <= 0 ? null : factory[1] as UnityEngine.AudioSource;

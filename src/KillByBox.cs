@@ -29,11 +29,11 @@ public class KillByBox : MonoBehaviour {
 	
 
 	void Start() {
-		progressBar = (GameObject)GameObject.FindWithTag("healthbar");
+		progressBar = GameObject.FindWithTag("healthbar");
 		selectedAnimal = PlayerPrefs.GetString ("selectedAnimal");
 		// A missing key gives "empty", which skips the hat switch below and leaves lives at 0 and
 		// extrabonus at 1.
-		hat = PlayerPrefs.HasKey(selectedAnimal + "_hat") ? hat = PlayerPrefs.GetString(selectedAnimal + "_hat") : "empty";
+		hat = PlayerPrefs.HasKey(selectedAnimal + "_hat") ? PlayerPrefs.GetString(selectedAnimal + "_hat") : "empty";
 
 		// *******************************  extra stuff here
 
@@ -98,7 +98,7 @@ public class KillByBox : MonoBehaviour {
 
 		// *******************************  end extra stuff here:
 
-		ouch   = (GameObject)Resources.Load("prefab/hurt",typeof(GameObject)) as GameObject;
+		ouch   = Resources.Load("prefab/hurt",typeof(GameObject)) as GameObject;
 		accessories = GameObject.FindWithTag("accessories");
 		// The camera's audio sources are picked by position: index 0 is the power music, 2 the
 		// yelp, 3 the boink. Fewer sources leave the later ones null.

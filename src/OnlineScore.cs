@@ -46,7 +46,7 @@ public class OnlineScore : MonoBehaviour {
         WWW www = new WWW(this.url+"?auth_id="+authId+"&portal_id="+level+"&version_id="+version+"&name_id="+WWW.EscapeURL(animalname));
         
         yield return www;
-        highScore=www.text.TrimStart().TrimEnd().ToString();
+        highScore=www.text.TrimStart().TrimEnd();
 
         float onlineScore = 0.0f;
         // A numeric reply is shown with the prefix; anything else, including an empty or error

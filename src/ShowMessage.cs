@@ -243,7 +243,7 @@ public class ShowMessage : MonoBehaviour
         WWW www = new WWW(getUrl);
         yield return www;
 
-        highScore = www.text.TrimStart(new char[0]).TrimEnd(new char[0]).ToString();
+        highScore = www.text.TrimStart().TrimEnd();
     }
 
     private IEnumerator GetConnectionFromWeb()
@@ -270,9 +270,7 @@ public class ShowMessage : MonoBehaviour
             bonus = 3;
             highscore.text = "highscore: " + score.ToString();
 
-            WWW www = new WWW(string.Empty);
-
-            www = new WWW(url + "?auth_id=" + authId + "&portal_id=" + level_id + "&version_id=" + version + "&name_id=" + WWW.EscapeURL(animalname) + "&score_id=" + score);
+            WWW www = new WWW(url + "?auth_id=" + authId + "&portal_id=" + level_id + "&version_id=" + version + "&name_id=" + WWW.EscapeURL(animalname) + "&score_id=" + score);
 
             yield return www;
 
