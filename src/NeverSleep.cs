@@ -16,8 +16,8 @@ public class NeverSleep : MonoBehaviour {
 	
 		
 		
-		// -1 is SleepTimeout.NeverSleep, so the screen stays on.
-		Screen.sleepTimeout = -1;
+		// The screen stays on.
+		Screen.sleepTimeout = SleepTimeout.NeverSleep;
 		if(clearAllSettings){
 			PlayerPrefs.DeleteAll();
 			PlayerPrefs.SetInt("chicken-unlocked",1);

@@ -113,6 +113,11 @@ namespace UnityEngine
 		public static int sleepTimeout;
 	}
 
+	public static class SleepTimeout
+	{
+		public const int NeverSleep = -1;
+	}
+
 	public static class Application
 	{
 		// Stand-in only: the level the game asked for last.

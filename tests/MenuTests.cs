@@ -19,7 +19,7 @@ public class MenuTests : Scene
 			Engine.Step();
 		});
 		Assert.Single(Regex.Matches(log, "SoomlaStore: initialised"));
-		Assert.Equal(-1, Screen.sleepTimeout);
+		Assert.Equal(SleepTimeout.NeverSleep, Screen.sleepTimeout);
 		Assert.Equal(10000, PlayerPrefs.GetInt("horse-unlocked-cost"));
 		Assert.Equal(50f, PlayerPrefs.GetFloat("AFF_TOTAL"));
 		var debug = new GameObject("debug boot").AddComponent<NeverSleep>();
