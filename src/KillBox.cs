@@ -10,7 +10,7 @@ public class KillBox : UnityEngine.MonoBehaviour
     private UnityEngine.GameObject points1;
     private UnityEngine.GameObject points2;
     private UnityEngine.GameObject ouch;
-    private UnityScript.Lang.Array factory;
+    private UnityScript.Lang.Array audioSources;
     private UnityEngine.AudioSource bark;
     private UnityEngine.AudioSource bang;
     private int pointValue;
@@ -25,11 +25,11 @@ public class KillBox : UnityEngine.MonoBehaviour
         progress = UnityEngine.GameObject.FindWithTag("progress");
         // The camera's AudioSource components are read by index, so the order they sit on the
         // camera decides which clip is the bark and which the bang.
-        factory = (UnityScript.Lang.Array)UnityEngine.GameObject.FindWithTag("MainCamera").GetComponents(typeof(UnityEngine.AudioSource));
+        audioSources = (UnityScript.Lang.Array)UnityEngine.GameObject.FindWithTag("MainCamera").GetComponents(typeof(UnityEngine.AudioSource));
         // The guard only covers an empty array; with fewer than five sources the index on the next
         // line still fails, so at least five must be present.
-        bark = factory.length <= 0 ? null : factory[1] as UnityEngine.AudioSource;
-        bang = factory.length <= 0 ? null : factory[4] as UnityEngine.AudioSource;
+        bark = audioSources.length <= 0 ? null : audioSources[1] as UnityEngine.AudioSource;
+        bang = audioSources.length <= 0 ? null : audioSources[4] as UnityEngine.AudioSource;
         StartCoroutine_Auto(KillSelf());
     }
     public virtual void Update()

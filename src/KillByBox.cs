@@ -7,7 +7,7 @@ public class KillByBox : MonoBehaviour {
 	public GameObject dog;
 	public SpriteRenderer dead;
 	public GameObject game;
-	private System.Array factory;
+	private System.Array audioSources;
 	private AudioSource yelp;
 	private AudioSource boink;
 	private AudioSource powermusic;
@@ -18,7 +18,7 @@ public class KillByBox : MonoBehaviour {
 	public GameObject progressBar;
 	public GameObject power;
 	public ParticleSystem[] powerup;
-	private float musicVolume;
+	private float musicPitch;
 	private string selectedAnimal="";
 	private string hat="";
 	private int lives;
@@ -102,12 +102,11 @@ public class KillByBox : MonoBehaviour {
 		accessories = GameObject.FindWithTag("accessories");
 		// The camera's audio sources are picked by position: index 0 is the power music, 2 the
 		// yelp, 3 the boink. Fewer sources leave the later ones null.
-		factory = GameObject.FindWithTag("MainCamera").GetComponents(typeof(AudioSource));
-		yelp = factory.Length > 2 ? factory.GetValue(2) as AudioSource : null;
-		boink = factory.Length > 3 ? factory.GetValue(3) as AudioSource : null;
-		powermusic = factory.Length > 0 ? factory.GetValue(0) as AudioSource : null;
-		// Despite the name, this holds the base pitch that the power-up raises and then restores.
-		musicVolume = powermusic != null ? powermusic.pitch : 0;
+		audioSources = GameObject.FindWithTag("MainCamera").GetComponents(typeof(AudioSource));
+		yelp = audioSources.Length > 2 ? audioSources.GetValue(2) as AudioSource : null;
+		boink = audioSources.Length > 3 ? audioSources.GetValue(3) as AudioSource : null;
+		powermusic = audioSources.Length > 0 ? audioSources.GetValue(0) as AudioSource : null;
+		musicPitch = powermusic != null ? powermusic.pitch : 0;
 	}
 	void Update() {
 	}
@@ -221,7 +220,7 @@ public class KillByBox : MonoBehaviour {
 		else if (other.gameObject.tag == "powerup") {
 			if (powermusic != null && powermusic.isPlaying) {
 				powermusic.Play();	
-				powermusic.pitch=musicVolume+0.2f;
+				powermusic.pitch=musicPitch+0.2f;
 			}
 			power.SetActive(true);
 			power.BroadcastMessage("StartProgressOnPowerUp");
@@ -233,7 +232,7 @@ public class KillByBox : MonoBehaviour {
 			 yield return new WaitForSeconds (0.5f);
 			 power.SetActive(false);
 			 
-			if (powermusic != null && powermusic.isPlaying) powermusic.pitch=musicVolume;
+			if (powermusic != null && powermusic.isPlaying) powermusic.pitch=musicPitch;
 		}
 		else if (other.gameObject.tag == "poke") {
 			if (yelp != null && !yelp.isPlaying) {			

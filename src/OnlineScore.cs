@@ -65,10 +65,10 @@ public class OnlineScore : MonoBehaviour {
         float remaining = secs % 3600;
         float minutes = Mathf.Floor(remaining / 60);
         float seconds = remaining%60;
-        float secret = Mathf.Ceil(seconds);    
-        string secretWord = secret > 9 ? secret.ToString() : "0"+secret.ToString();
+        float wholeSeconds = Mathf.Ceil(seconds);    
+        string secondsText = wholeSeconds > 9 ? wholeSeconds.ToString() : "0"+wholeSeconds.ToString();
 
-        return minutes.ToString()+":"+secretWord;
+        return minutes.ToString()+":"+secondsText;
     }
 
       IEnumerator GetLatestScore()
